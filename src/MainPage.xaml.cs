@@ -21,10 +21,6 @@ namespace ConverterUnitApps
         /// Shared by both pickers; each entry must match the unit names used in ConverterList keys.
         /// </summary>
         public List<String> UnitList = new List<String>() { "cm", "inch", "mile", "feet" };
-        /// <summary>
-        /// Factors are rounded, so a round trip is not exact: 1 inch gives 2.54 cm, and 2.54 cm
-        /// back gives 0.9906 inch.
-        /// </summary>
         public Dictionary<String, double> ConverterList = new Dictionary<string, double>(); // key=uniconver+"-"+unitresult, value=multiply
         public Dictionary<String, String> CultureList = new Dictionary<string, string>(); // key=culture name, value=display name
         // Constructor
@@ -47,6 +43,8 @@ namespace ConverterUnitApps
             }
             measurementunitone.ItemsSource = UnitList;
             measurementunittwo.ItemsSource = UnitList;
+            measurementunitone.SelectedItem = UnitList[0];
+            measurementunittwo.SelectedItem = UnitList[0];
             // Loaded can fire again when the page is navigated back to; the Add calls then throw
             // on duplicate keys.
             InitConveterList();
@@ -66,23 +64,23 @@ namespace ConverterUnitApps
         {
             ConverterList.Add("inch-cm", 2.54);
             ConverterList.Add("feet-cm", 30.48);
-            ConverterList.Add("mile-cm", 160934);
+            ConverterList.Add("mile-cm", 160934.4);
             ConverterList.Add("cm-cm", 1);
 
-            ConverterList.Add("cm-inch", 0.39);
-            ConverterList.Add("cm-feet", 0.03);
-            ConverterList.Add("cm-mile", 0.0000062);
+            ConverterList.Add("cm-inch", 1 / 2.54);
+            ConverterList.Add("cm-feet", 1 / 30.48);
+            ConverterList.Add("cm-mile", 1 / 160934.4);
 
-            ConverterList.Add("feet-inch", 11.8872);
-            ConverterList.Add("mile-inch", 62764.26);
+            ConverterList.Add("feet-inch", 12);
+            ConverterList.Add("mile-inch", 63360);
             ConverterList.Add("inch-inch", 1);
 
-            ConverterList.Add("inch-feet", 0.0762);
-            ConverterList.Add("inch-mile", 0.00001578);
+            ConverterList.Add("inch-feet", 1.0 / 12);
+            ConverterList.Add("inch-mile", 1.0 / 63360);
 
-            ConverterList.Add("mile-feet", 4828.02);
+            ConverterList.Add("mile-feet", 5280);
             ConverterList.Add("feet-feet", 1);
-            ConverterList.Add("feet-mile", 0.0002);
+            ConverterList.Add("feet-mile", 1.0 / 5280);
 
             ConverterList.Add("mile-mile", 1);
         }
@@ -106,7 +104,7 @@ namespace ConverterUnitApps
             double result;
             // Reentry guard: setting unittwo.Text raises unittwo_TextChanged, and this stops a
             // change from bouncing back into this handler.
-            if (unitoneChangeActive) return;
+            if (unitoneChangeActive || unittwoChangeActive) return;
             Debug.WriteLine("debug-one");
             unitoneChangeActive = true;
             // Parsing follows the current culture, so after switching to id-ID a decimal comma is
@@ -117,8 +115,6 @@ namespace ConverterUnitApps
             }
             else
             {
-                // SelectedItem is null until a unit is picked in each list, and ToString on it
-                // would throw.
                 unittwo.Text = ConvertMeasurement(measurementunitone.SelectedItem.ToString(), measurementunittwo.SelectedItem.ToString(), result).ToString();
             }
 
@@ -130,15 +126,29 @@ namespace ConverterUnitApps
 
         private void unittwo_TextChanged(object sender, TextChangedEventArgs e)
         {
+            double result;
+            // Same guard the other way: setting unitone.Text raises unitone_TextChanged.
+            if (unitoneChangeActive || unittwoChangeActive) return;
+            unittwoChangeActive = true;
+            if (!double.TryParse(unittwo.Text, out result))
+            {
+                unitone.Text = "";
+            }
+            else
+            {
+                unitone.Text = ConvertMeasurement(measurementunittwo.SelectedItem.ToString(), measurementunitone.SelectedItem.ToString(), result).ToString();
+            }
+
+            unittwoChangeActive = false;
         }
 
         /// <summary>
-        /// Only the first unit picker recomputes; changing the second unit leaves the old result
-        /// shown until the value is edited.
+        /// Both unit pickers recompute box two from box one; the guard keeps box one as typed.
         /// </summary>
         private void measurementunitone_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             double result;
+            unitoneChangeActive = true;
             if (!double.TryParse(unitone.Text, out result))
             {
                 unittwo.Text = "";
@@ -147,6 +157,7 @@ namespace ConverterUnitApps
             {
                 unittwo.Text = ConvertMeasurement(measurementunitone.SelectedItem.ToString(), measurementunittwo.SelectedItem.ToString(), result).ToString();
             }
+            unitoneChangeActive = false;
         }
 
         private void culturelist_SelectionChanged(object sender, SelectionChangedEventArgs e)
