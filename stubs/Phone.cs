@@ -38,7 +38,6 @@ namespace Microsoft.Phone.Controls
             }
             string type = (string)xaml.Attribute(System.Xml.Linq.XName.Get("Class", "http://schemas.microsoft.com/winfx/2006/xaml"));
             var page = (PhoneApplicationPage)Activator.CreateInstance(GetType().Assembly.GetType(type, true));
-            Clear();
             Add(page);
             Navigated?.Invoke(this, new NavigationEventArgs());
             page.OnLoaded();

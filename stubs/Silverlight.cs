@@ -144,12 +144,6 @@ namespace System.Windows
             View.Controls.Add(child.View);
         }
 
-        internal void Clear()
-        {
-            children.Clear();
-            View.Controls.Clear();
-        }
-
         public object FindName(string name)
         {
             foreach (FrameworkElement child in children)
