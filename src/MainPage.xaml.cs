@@ -41,12 +41,13 @@ namespace ConverterUnitApps
             {
                 App.ViewModel.LoadData();
             }
+            // Loaded fires again when the page is navigated back to; the lists are filled by then.
+            if (ConverterList.Count > 0)
+                return;
             measurementunitone.ItemsSource = UnitList;
             measurementunittwo.ItemsSource = UnitList;
             measurementunitone.SelectedItem = UnitList[0];
             measurementunittwo.SelectedItem = UnitList[0];
-            // Loaded can fire again when the page is navigated back to; the Add calls then throw
-            // on duplicate keys.
             InitConveterList();
             InitCultureList();
         }

@@ -20,6 +20,9 @@ namespace Microsoft.Phone.Controls
         /// <summary>The frame that the app made last; the host navigates it to the start page.</summary>
         internal static PhoneApplicationFrame Created { get; private set; }
 
+        /// <summary>The page that the frame shows.</summary>
+        internal PhoneApplicationPage Page { get; private set; }
+
         public event EventHandler<NavigationEventArgs> Navigated;
 
         public event EventHandler<NavigationFailedEventArgs> NavigationFailed;
@@ -37,10 +40,10 @@ namespace Microsoft.Phone.Controls
                 throw new InvalidOperationException("No page at " + source);
             }
             string type = (string)xaml.Attribute(System.Xml.Linq.XName.Get("Class", "http://schemas.microsoft.com/winfx/2006/xaml"));
-            var page = (PhoneApplicationPage)Activator.CreateInstance(GetType().Assembly.GetType(type, true));
-            Add(page);
+            Page = (PhoneApplicationPage)Activator.CreateInstance(GetType().Assembly.GetType(type, true));
+            Add(Page);
             Navigated?.Invoke(this, new NavigationEventArgs());
-            page.OnLoaded();
+            Page.OnLoaded();
             return true;
         }
     }

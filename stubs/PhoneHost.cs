@@ -24,7 +24,8 @@ namespace Microsoft.Phone
         /// <summary>
         /// Creates the app's Application subclass, raises Launching, navigates the app's frame to the
         /// manifest's NavigationPage and returns the window that shows RootVisual, titled from the
-        /// manifest. Closing the window raises Closing; minimising it Deactivated, restoring it Activated.
+        /// manifest. Closing the window raises Closing; minimising it Deactivated; restoring it Activated
+        /// and, as the phone shows the page again, the page's Loaded.
         /// </summary>
         public static Forms.Form Start()
         {
@@ -56,7 +57,10 @@ namespace Microsoft.Phone
                 if (minimised)
                     service.OnDeactivated();
                 else
+                {
                     service.OnActivated();
+                    ((PhoneApplicationFrame)app.RootVisual).Page.OnLoaded();
+                }
             };
             return window;
         }

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO.IsolatedStorage;
+using System.Reflection;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -102,6 +104,20 @@ namespace ConverterUnitApps.Tests
             Assert.Equal("5.08", Find<TextBox>("unittwo").Text);
             Find<TextBox>("unittwo").Text = "five";
             Assert.Equal("", Find<TextBox>("unitone").Text);
+        }
+
+        [Fact]
+        public void BackFromTheBackgroundKeepsThePageAsItWas()
+        {
+            Convert("inch", "3", "cm");
+            // Xvfb has no window manager to minimise the window, so the test raises its Resize.
+            MethodInfo resize = typeof(Forms.Control).GetMethod("OnResize", BindingFlags.NonPublic | BindingFlags.Instance);
+            window.WindowState = Forms.FormWindowState.Minimized;
+            resize.Invoke(window, new object[] { EventArgs.Empty });
+            window.WindowState = Forms.FormWindowState.Normal;
+            resize.Invoke(window, new object[] { EventArgs.Empty });
+            Assert.Equal("inch", Find<ListPicker>("measurementunitone").SelectedItem);
+            Assert.Equal("7.62", Find<TextBox>("unittwo").Text);
         }
 
         [Fact]
