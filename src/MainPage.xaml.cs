@@ -21,7 +21,7 @@ namespace ConverterUnitApps
         /// Shared by both pickers; each entry must match the unit names used in ConverterList keys.
         /// </summary>
         public List<String> UnitList = new List<String>() { "cm", "inch", "mile", "feet" };
-        public Dictionary<String, double> ConverterList = new Dictionary<string, double>(); // key=uniconver+"-"+unitresult, value=multiply
+        public Dictionary<String, double> ConverterList = new Dictionary<string, double>(); // key=unitone+"-"+unittwo, value=multiply
         public Dictionary<String, String> CultureList = new Dictionary<string, string>(); // key=culture name, value=display name
         // Constructor
         public MainPage()
@@ -48,7 +48,7 @@ namespace ConverterUnitApps
             measurementunittwo.ItemsSource = UnitList;
             measurementunitone.SelectedItem = UnitList[0];
             measurementunittwo.SelectedItem = UnitList[0];
-            InitConveterList();
+            InitConverterList();
             InitCultureList();
         }
 
@@ -61,7 +61,7 @@ namespace ConverterUnitApps
             
         }
 
-        private void InitConveterList()
+        private void InitConverterList()
         {
             ConverterList.Add("inch-cm", 2.54);
             ConverterList.Add("feet-cm", 30.48);
