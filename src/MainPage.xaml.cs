@@ -165,9 +165,8 @@ namespace ConverterUnitApps
         {
             // Items are the dictionary's KeyValuePair entries, so the cast and the Key give the
             // culture name such as "en-US".
-            string key=((KeyValuePair<string,string>) culturelist.SelectedItem).Key.ToString();
-            CultureInfo ci = new CultureInfo(key);
-            Thread.CurrentThread.CurrentCulture = ci;
+            string key=((KeyValuePair<string,string>) culturelist.SelectedItem).Key;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(key);
             
         }
     }
